@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps one instance alive: a later copy replaces the current one, and the older object is
+/// destroyed at once rather than at frame end.
+/// </summary>
+public class AimeSelect : MonoBehaviour
+{
+    public static AimeSelect SingleInstance;
+    private static SpriteRenderer Aimer;
+    private static Color origianalcolor;
+    public void Awake()
+    {
+        if (SingleInstance == null) {
+            SingleInstance = this;
+        }
+        else {
+            var Singletondel = SingleInstance;
+            SingleInstance = this;
+            DestroyImmediate(Singletondel.gameObject);
+        }
+    }
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Scale is forced to 1 here and every frame, so a scaled parent or animation can't resize
+        // the aimer.
+        transform.localScale = new Vector3(1, 1, 1);
+        Aimer = GetComponent<SpriteRenderer>();
+        origianalcolor = Aimer.color;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        transform.localScale = new Vector3(1, 1, 1);
+        if (PlayerCtrl.PlayerTurn == false || GameMgr.GameMode == GameMode.MoveBase)
+        {
+            // The aimer is hidden by alpha 0 instead of being disabled, so Update keeps running
+            // and can show it again when the player's turn returns.
+            Aimer.color = new Color(0f,0f,0f,0f);
+        }
+        else {
+            Aimer.color = origianalcolor;
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ShockPenApply : MonoBehaviour
+{
+    SkillGeneric ThisSkillShot;
+    void Awake()
+    {
+        ThisSkillShot = gameObject.GetComponent<SkillGeneric>();
+        ThisSkillShot.Pen = PlayerCtrl.PlayerStats.EMPen;
+    }
+}
