@@ -3,7 +3,7 @@ using Unity.VisualScripting;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public enum GameMode { Action, TurnBase, Ready};
+public enum GameMode { Action, TurnBase, Ready, RealTime = Action, MoveBase = Action};
 public class GameMgr : MonoBehaviour
 {
     public static GameMode GameMode;

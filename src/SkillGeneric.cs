@@ -28,7 +28,7 @@ public class SkillGeneric : MonoBehaviour
     /// arrive as ints. Names other than the two below are ignored, and requireReceiver is never
     /// read.
     /// </summary>
-    public new void SendMessage(string methodName, int Phy, int EM, int BC, int other, SendMessageOptions requireReceiver)
+    public new void SendMessage(string methodName, int Phy, int EM, int BC, int other, SendMessageOptions requireReceiver = SendMessageOptions.RequireReceiver)
     {
         if (methodName == "ApplyPenetration")
         {
