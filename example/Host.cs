@@ -29,6 +29,7 @@ public class Host
         string line;
         while (!Engine.Quit && (line = Console.ReadLine()) != null)
         {
+            Console.WriteLine("> " + line);
             Console.Write(host.Do(line));
         }
         Console.WriteLine(Engine.Quit ? "Application.Quit: the game has ended." : "End of input.");
@@ -38,6 +39,10 @@ public class Host
     public string Do(string line)
     {
         var words = line.Trim().Split(' ', 3);
+        if (words[0].StartsWith("#"))
+        {
+            return "";
+        }
         var output = "";
         Engine.Run(() =>
         {
@@ -75,9 +80,7 @@ public class Host
                     Input.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
                     break;
                 case "wait":
-                    break;
                 case "":
-                case "#":
                     break;
                 default:
                     output = $"unknown command: {line}\n";
@@ -128,13 +131,13 @@ public class Host
     public static string Screen()
     {
         var screen = new StringBuilder();
-        screen.AppendLine($"--- frame {Engine.FrameCount}, mode {GameMgr.GameMode}, time scale {Time.timeScale}, timer {UIMgr.Timer:0.00}, player turn {PlayerCtrl.PlayerTurn}");
+        screen.AppendLine($"--- frame {Engine.FrameCount}, mode {GameMgr.GameMode}, time scale {Time.timeScale}, timer {UIMgr.Timer:0.00}, player turn {PlayerCtrl.PlayerTurn}, camera y {Camera.main.transform.position.y}");
         foreach (var combatant in UnityEngine.Object.FindObjectsOfType<CombatantGeneric>())
         {
             var kind = combatant.name == "Player" ? "Player" : combatant.MonsterType.ToString();
             screen.AppendLine($"{kind} at {(Vector2)combatant.transform.position} HP {combatant.CurHP}/{combatant.MaxHP}");
         }
-        var tabs = UnityEngine.Object.FindObjectsOfType<MonsterInfoTab>().Select(t => $"{t.InfoBtn.GetComponent<Image>().sprite?.name} {t.MonsterCurHP}/{t.MonsterMaxHP}");
+        var tabs = GameObject.Find("MonsterList").transform.Cast<Transform>().Select(c => c.GetComponent<MonsterInfoTab>()).Where(t => t != null).Select(t => $"{t.InfoBtn.GetComponent<Image>().sprite?.name} {t.MonsterCurHP}/{t.MonsterMaxHP}");
         screen.AppendLine("monster tabs: " + string.Join(", ", tabs));
         var open = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.name)
             .Where(n => n.EndsWith("Panel") || n.EndsWith("Page") || n.StartsWith("BuffChoice") || n == "InfoPopup" || n == "Door_1");

@@ -240,7 +240,7 @@ public static class Scene
         var doors = new Transform[3];
         for (var i = 0; i < 3; i++)
         {
-            var door = Make("Door_" + (i + 1), null, i > 0);
+            var door = Make("Door_" + (i + 1));
             door.transform.position = new Vector3(-7, new[] { -3.5f, 26.5f, 56.5f }[i]);
             Box(door, 1, 2, true);
             var script = door.AddComponent<DoorScript>();
