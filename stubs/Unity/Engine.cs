@@ -22,7 +22,7 @@ namespace UnityEngine
         internal static bool Building;
         internal static string PendingScene;
 
-        public static bool Quit { get; internal set; }
+        public static bool Quit { get; set; }
         public static int FrameCount { get; private set; }
 
         /// <summary>Makes an object a prefab asset: it and its children never wake and are not found.</summary>
