@@ -127,8 +127,8 @@ public class NetworkMgr : MonoBehaviour
         InfoTxt.text = "Login To Start";
     }
     public void Register(){
-        StartCoroutine(Register(emailRegisterField.text, passwordRegisterField.text, usernameRegisterField.text));
         InfoTxt.text = "Login To Start";
+        StartCoroutine(Register(emailRegisterField.text, passwordRegisterField.text, usernameRegisterField.text));
     }
     public void UpdateRecord(){
         StartCoroutine(UpdateRecord(UIMgr.Record));

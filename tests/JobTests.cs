@@ -54,10 +54,14 @@ public class JobTests
         var last = players[2];
         last.Do("click RefreshBtn", "wait 2");
 
-        var rows = Play.Get("GlobalRecords").transform.Cast<Transform>().Select(r => r.GetComponent<ScoreElement>())
-            .Where(r => r.usernametxt.text.StartsWith("user") && players.Any(p => p.User == r.usernametxt.text)).ToList();
-        Assert.Equal(new[] { players[1].User, players[0].User }, rows.Select(r => r.usernametxt.text));
-        Assert.Equal(new[] { "0h 1m 5s", "1h 2m 5s" }, rows.Select(r => r.recordtxt.text));
+        last.Do("click SettingsBtn", "wait 2", "click RecordsBtn", "wait 2");
+        foreach (var board in new[] { "GlobalRecords", "SettingsRecords" })
+        {
+            var rows = Play.Get(board).transform.Cast<Transform>().Select(r => r.GetComponent<ScoreElement>())
+                .Where(r => players.Any(p => p.User == r.usernametxt.text)).ToList();
+            Assert.Equal(new[] { players[1].User, players[0].User }, rows.Select(r => r.usernametxt.text));
+            Assert.Equal(new[] { "0h 1m 5s", "1h 2m 5s" }, rows.Select(r => r.recordtxt.text));
+        }
     }
 
     [Fact]
