@@ -220,6 +220,7 @@ public class JobTests
         play.Do("wait 1");
         Assert.NotNull(Play.Get("YouDiedPanel"));
         Assert.Equal(GameMode.Ready, GameMgr.GameMode);
+        Assert.True(PlayerCtrl.playeranimator.GetBool("IsDead"));
 
         Play.Place("Player", 0, 10);
         play.Do("click ReviveBtn", "wait 1");
@@ -300,16 +301,14 @@ public class JobTests
     public void SoundsPlayByNameAtTheirVolume()
     {
         var play = new Play();
-        var audio = G_Util.G_Singleton<AudioMgr>.Instance;
-        Assert.Same(audio, AudioMgr.Instance);
-        play.Do("wait 1");
-        audio.PlayBGM("ExploringSpace3", 0.5f);
-        audio.PlayEffSound("gun", 0.3f);
-        audio.SoundVolume(0.5f);
-        audio.PlayEffSound("gun", 0.3f);
-        audio.SoundOnOff(false);
-        audio.PlayEffSound("gun", 0.3f);
-        Assert.Equal(new[] { "ExploringSpace3 0.50 (loop)", "gun 0.30", "gun 0.15", "gun muted" }, AudioSource.Played.Where(s => !s.StartsWith("Hurt")));
+        Assert.Same(G_Util.G_Singleton<AudioMgr>.Instance, AudioMgr.Instance);
+        Assert.Contains("sounds: ExploringSpace3 0.50 (loop)", play.FirstScreen);
+        play.Run();
+        Assert.Contains("sounds: gun 0.30\n", play.Do("click Skill1Btn", "click SettingsBtn", "wait 1"));
+        var shown = play.Do("set SoundSlider 0.5", "click Skill1Btn", "set SoundToggle off", "click Skill1Btn", "wait 1");
+        Assert.Contains("sounds: gun 0.15, gun muted\n", shown);
+        PlayerPrefs.SetInt("SoundOnOff", 1);
+        PlayerPrefs.SetFloat("SoundVolume", 1);
     }
 
     [Fact]

@@ -30,9 +30,11 @@ public class Play
         Input.SetAxis("Horizontal", 0);
         Input.SetButton("Jump", false);
         Host = new Host();
-        Do("wait 1");
         AudioSource.Played.Clear();
+        FirstScreen = Do("wait 1");
     }
+
+    public string FirstScreen { get; }
 
     public string Email => User + "@mail.com";
 

@@ -44,8 +44,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Engine.SceneObjects().SelectMany(g => g.components).OfType<T>()
                 .Where(c => !(c is Behaviour b) || b.enabled).ToArray();
-
-        public override string ToString() => name;
     }
 
     public class GameObject : Object

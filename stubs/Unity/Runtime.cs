@@ -135,7 +135,6 @@ namespace UnityEngine
     public class SpriteRenderer : Behaviour
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class AudioClip : Object
