@@ -48,8 +48,7 @@ namespace Firebase.Database
             lock (Database.Sync)
             {
                 object node = Tree.Find(Database.Root, Path);
-                string key = Path.Length == 0 ? null : Path[Path.Length - 1];
-                return Task.FromResult(new DataSnapshot(key, Tree.Copy(node), OrderKey));
+                return Task.FromResult(new DataSnapshot(Tree.Copy(node), OrderKey));
             }
         }
     }
@@ -59,11 +58,6 @@ namespace Firebase.Database
         internal DatabaseReference(FirebaseDatabase database, string[] path)
             : base(database, path, null)
         {
-        }
-
-        public string Key
-        {
-            get { return Path.Length == 0 ? null : Path[Path.Length - 1]; }
         }
 
         public DatabaseReference Child(string path)
@@ -96,14 +90,11 @@ namespace Firebase.Database
         private readonly object node;
         private readonly string orderKey;
 
-        internal DataSnapshot(string key, object node, string orderKey)
+        internal DataSnapshot(object node, string orderKey)
         {
-            Key = key;
             this.node = node;
             this.orderKey = orderKey;
         }
-
-        public string Key { get; }
 
         public object Value
         {
@@ -113,7 +104,7 @@ namespace Firebase.Database
         public DataSnapshot Child(string path)
         {
             string[] parts = Tree.Split(path);
-            return new DataSnapshot(parts[parts.Length - 1], Tree.Find(node, parts), null);
+            return new DataSnapshot(Tree.Find(node, parts), null);
         }
 
         public IEnumerable<DataSnapshot> Children
@@ -142,7 +133,7 @@ namespace Firebase.Database
                 }
                 foreach (string key in keys)
                 {
-                    result.Add(new DataSnapshot(key, children[key], null));
+                    result.Add(new DataSnapshot(children[key], null));
                 }
                 return result;
             }
