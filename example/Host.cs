@@ -44,49 +44,14 @@ public class Host
             return "";
         }
         var output = "";
-        Engine.Run(() =>
+        try
         {
-            switch (words[0])
-            {
-                case "click":
-                case "hold":
-                case "release":
-                    var button = Find<Button>(words[1]);
-                    if (button == null)
-                    {
-                        output = $"no button {words[1]} on screen\n";
-                        break;
-                    }
-                    if (words[0] != "release")
-                    {
-                        button.OnPointerDown(new PointerEventData());
-                    }
-                    if (words[0] != "hold")
-                    {
-                        button.OnPointerUp(new PointerEventData());
-                    }
-                    if (words[0] == "click")
-                    {
-                        button.onClick.Invoke();
-                    }
-                    break;
-                case "set":
-                    output = Set(words[1], words.Length > 2 ? words[2] : "");
-                    break;
-                case "key" when words[1] == "Jump":
-                    Input.SetButton("Jump", words[2] == "down");
-                    break;
-                case "key":
-                    Input.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
-                    break;
-                case "wait":
-                case "":
-                    break;
-                default:
-                    output = $"unknown command: {line}\n";
-                    break;
-            }
-        });
+            Engine.Run(() => output = Command(words, line));
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
         if (words[0] == "wait")
         {
             for (var i = int.Parse(words[1]); i > 0 && !Engine.Quit; i--)
@@ -96,6 +61,48 @@ public class Host
             output = Screen();
         }
         return output;
+    }
+
+    static string Command(string[] words, string line)
+    {
+        switch (words[0])
+        {
+            case "click":
+            case "hold":
+            case "release":
+                var button = Find<Button>(words[1]);
+                if (button == null)
+                {
+                    return $"no button {words[1]} on screen\n";
+                }
+                if (words[0] != "release")
+                {
+                    button.OnPointerDown(new PointerEventData());
+                }
+                if (words[0] != "hold")
+                {
+                    button.OnPointerUp(new PointerEventData());
+                }
+                if (words[0] == "click")
+                {
+                    button.onClick.Invoke();
+                }
+                break;
+            case "set":
+                return Set(words[1], words.Length > 2 ? words[2] : "");
+            case "key" when words[1] == "Jump":
+                Input.SetButton("Jump", words[2] == "down");
+                break;
+            case "key":
+                Input.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                break;
+            case "wait":
+            case "":
+                break;
+            default:
+                return $"unknown command: {line}\n";
+        }
+        return "";
     }
 
     static string Set(string name, string value)
