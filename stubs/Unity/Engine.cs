@@ -229,7 +229,7 @@ namespace UnityEngine
             }
         }
 
-        internal static T Clone<T>(T original, Transform parent, bool placed, Vector3? position, Quaternion? rotation) where T : Object
+        internal static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
         {
             var source = original is Component c ? c.gameObject : (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>();
@@ -239,7 +239,7 @@ namespace UnityEngine
             {
                 CopyFields(pair.Key, pair.Value, map);
             }
-            if (placed)
+            if (position != null)
             {
                 copy.transform.position = position.Value;
                 copy.transform.rotation = rotation.Value;

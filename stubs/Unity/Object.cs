@@ -29,15 +29,15 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) => Engine.DestroyLater(obj, t);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, false, null, null);
+        public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, null, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, null, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Engine.Clone(original, null, true, position, rotation);
+            Engine.Clone(original, null, position, rotation);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Engine.Clone(original, parent, true, position, rotation);
+            Engine.Clone(original, parent, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
