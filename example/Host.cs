@@ -70,10 +70,10 @@ public class Host
             case "click":
             case "hold":
             case "release":
-                var button = Find<Button>(words[1]);
+                var button = Find(words);
                 if (button == null)
                 {
-                    return $"no button {words[1]} on screen\n";
+                    return $"no button {string.Join(" near ", words.Skip(1))} on screen\n";
                 }
                 if (words[0] != "release")
                 {
@@ -131,8 +131,17 @@ public class Host
         return "";
     }
 
-    static T Find<T>(string name) where T : Component =>
-        UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+    /// <summary>The button named by the second word; with a third, the one of them nearest the object of that name.</summary>
+    static Button Find(string[] words)
+    {
+        var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.name == words[1]);
+        if (words.Length < 3)
+        {
+            return buttons.FirstOrDefault();
+        }
+        var near = GameObject.Find(words[2])?.transform.position;
+        return near == null ? null : buttons.OrderBy(b => Vector3.Distance(b.transform.position, near.Value)).FirstOrDefault();
+    }
 
     /// <summary>The screen: mode, timer, player, monsters, open panels, texts and the sounds since the last print.</summary>
     public static string Screen()

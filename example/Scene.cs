@@ -156,11 +156,20 @@ public static class Scene
         playerCtrl.BulletPosition = Make("BulletPosition", player.transform).transform;
         cameraCtrl.PlayerLocation = player.transform;
 
+        // Each floor leaves a gap over the wall where its steps come up; the steps go from a wall to the middle
+        // and back, one charged jump apart.
+        var tops = new[] { -4f, 29, 57, 85 };
         for (var floor = 0; floor < 4; floor++)
         {
-            var ground = Make("Floor_" + (floor + 1));
-            ground.transform.position = new Vector3(0, new[] { -4.5f, 25.5f, 55.5f, 83.5f }[floor]);
-            Box(ground, 20, 1, false);
+            Ground("Floor_" + (floor + 1), new[] { -10, -4, -10, -4 }[floor], new[] { 10, 10, 5, 10 }[floor], tops[floor]);
+        }
+        for (var flight = 0; flight < 3; flight++)
+        {
+            for (var step = 1; step < 5; step++)
+            {
+                var x = step % 2 == 1 ? 0 : flight == 1 ? 7 : -7;
+                Ground("Step", x - 3, x + 3, tops[flight] + (tops[flight + 1] - tops[flight]) * step / 5);
+            }
         }
         var doorSpawn = Make("DoorSpawn").AddComponent<DoorSpawn>();
         var gameMgrObject = Make("GameMgr");
@@ -170,10 +179,10 @@ public static class Scene
         indicator.transform.position = new Vector3(0, -10);
         indicator.AddComponent<SpriteRenderer>();
         indicator.AddComponent<MonsterTurnIndicator>();
-        Monster("Slime", MonsterType.Slime, new Vector3(7.5f, -3.5f), SlimeShot, 300, ui, projectiles, indicator);
+        Monster("Slime", MonsterType.Slime, new Vector3(-3, 29.5f), SlimeShot, 300, ui, projectiles, indicator);
         Monster("Zombie", MonsterType.Zombie, new Vector3(3, -3.5f), ZombieShot, 400, ui, projectiles, indicator);
         Monster("Robot", MonsterType.Robot, new Vector3(-1, -3.5f), Missile, 500, ui, projectiles, indicator);
-        Monster("Drone", MonsterType.Drone, new Vector3(4, 1.5f), DroneShot, 200, ui, projectiles, indicator);
+        Monster("Drone", MonsterType.Drone, new Vector3(7, 63), DroneShot, 200, ui, projectiles, indicator);
         foreach (var x in new[] { -0.5f, 6.5f })
         {
             var edge = Make("ZombieEdge");
@@ -241,7 +250,7 @@ public static class Scene
         for (var i = 0; i < 3; i++)
         {
             var door = Make("Door_" + (i + 1));
-            door.transform.position = new Vector3(-7, new[] { -3.5f, 26.5f, 56.5f }[i]);
+            door.transform.position = new Vector3(new[] { -7, 4.5f, -4.5f }[i], tops[i] + 0.5f);
             Box(door, 1, 2, true);
             var script = door.AddComponent<DoorScript>();
             (script.BuffPanel, script.BuffChoice1, script.BuffChoice2, script.BuffChoice3) = (buffPanel, choices[0], choices[1], choices[2]);
@@ -380,6 +389,13 @@ public static class Scene
             button.onClick.AddPersistentListener(target, method);
         }
         return button;
+    }
+
+    static void Ground(string name, float left, float right, float top)
+    {
+        var ground = Make(name);
+        ground.transform.position = new Vector3((left + right) / 2, top - 0.5f);
+        Box(ground, right - left, 1, false);
     }
 
     static void Body(GameObject owner, RigidbodyType2D type, float gravity)

@@ -135,22 +135,23 @@ public class JobTests
         var play = new Play().Run();
         var zombie = Play.Get<MonsterCtrl>("Zombie");
         var drone = Play.Get("Drone").transform;
-        var droneY = drone.position.y;
         play.Do("wait 30");
         Assert.Equal(-1, zombie.FallPrevent);
-        Assert.NotEqual(droneY, drone.position.y);
+        Assert.Equal(63, drone.position.y);
 
         play.Do("wait 80");
-        var shots = Play.Get("ProjectileParent").transform.Cast<Transform>().Select(t => t.name).ToList();
-        Assert.Contains("SlimeShot(Clone)", shots);
-        Assert.Contains("MissilePrefab(Clone)", shots);
-        Assert.Contains("DroneShot(Clone)", shots);
         var missile = Play.Get("MissilePrefab(Clone)").transform;
+        Assert.Equal("ProjectileParent", missile.parent.name);
         var before = missile.position.x;
         play.Do("wait 5");
         Assert.True(missile.position.x < before);
         play.Do("wait 120");
         Assert.True(Play.Player.CurHP < 1000);
+
+        Play.Place("Player", -8, 57.45f);
+        play.Do("wait 110");
+        Assert.NotEqual(63, drone.position.y);
+        Assert.NotNull(Play.Get("DroneShot(Clone)"));
     }
 
     [Fact]
@@ -163,19 +164,19 @@ public class JobTests
         Assert.NotNull(Play.Get("AlertMark(Clone)"));
         Assert.Null(Play.Get("LeftBtn"));
         var tabs = Play.Get("MonsterList").transform.Cast<Transform>().Select(t => t.GetComponent<MonsterInfoTab>()).ToList();
-        Assert.Equal(4, tabs.Count);
+        Assert.Equal(2, tabs.Count);
         Assert.Equal("Robot", tabs[0].InfoBtn.GetComponent<Image>().sprite.name);
         Assert.Equal("SelectedMonster", Play.Get("Robot").tag);
         Assert.NotNull(Play.Get("SelectAim(Clone)"));
 
-        play.Do("click Skill1Btn", "wait 5");
+        play.Do("click SelectBtn(Clone) Zombie", "wait 1", "click Skill1Btn", "wait 20");
         Assert.False(PlayerCtrl.PlayerTurn);
-        Assert.Equal(406, Play.Get<CombatantGeneric>("Robot").CurHP);
+        Assert.Equal((306, 500), (Play.Get<CombatantGeneric>("Zombie").CurHP, Play.Get<CombatantGeneric>("Robot").CurHP));
         play.Do("wait 100");
         Assert.True(PlayerCtrl.PlayerTurn);
         Assert.Equal(1000 - 54, Play.Player.CurHP);
 
-        Play.Remove("Slime", "Zombie", "Robot", "Drone");
+        Play.Remove("Zombie", "Robot");
         play.Do("wait 2");
         Assert.Equal(GameMode.Action, GameMgr.GameMode);
     }
@@ -184,24 +185,26 @@ public class JobTests
     public async Task DoorsGiveTheirBuffsAndTheEndDoorRecordsTheClear()
     {
         var play = new Play().Run();
-        Play.Place("Player", -7, 26.55f);
-        play.Do("wait 2");
-        Assert.Equal((null, false, true, false), (Play.Get("BuffChoice1")?.name, Play.Get("BuffChoice1") != null, Play.Get("BuffChoice2") != null, Play.Get("BuffChoice3") != null));
+        play.Climb(-1, 5);
+        play.Do("key Horizontal 1", "wait 30", "key Horizontal 0");
+        Assert.Equal((false, true, false), (Play.Get("BuffChoice1") != null, Play.Get("BuffChoice2") != null, Play.Get("BuffChoice3") != null));
         play.Do("set Buff3 on", "click ConfirmBtn", "wait 1");
         Assert.Equal(30, Play.Player.Armor);
-        Play.Place("Player", -7, 56.55f);
-        play.Do("wait 2");
+        Play.Player.CurHP = 40;
+        play.Do("wait 200", "click ReviveBtn", "wait 1");
+        Assert.Equal((1000, 4.5f), (Play.Player.CurHP, Play.Get("Player").transform.position.x));
+
+        play.Climb(1, 5);
+        play.Do("key Horizontal -1", "wait 30", "key Horizontal 0");
         Assert.NotNull(Play.Get("BuffChoice3"));
         Assert.Null(Play.Get("BuffChoice2"));
         play.Do("click ConfirmBtn", "wait 1");
-
-        UIMgr.Timer = 100;
-        Play.Place("Player", 5, 90);
-        play.Do("wait 3");
+        play.Climb(-1, 5);
+        play.Do("key Horizontal 1", "wait 30", "key Horizontal 0");
         Assert.NotNull(Play.Get("GameClearPanel"));
         Assert.Equal("First Time Clear !", Play.Text("RecordText"));
         var record = FirebaseDatabase.DefaultInstance.RootReference.Child(play.User).Child("Record");
-        Assert.Equal(100, (await record.GetValueAsync()).Value);
+        Assert.Equal((int)UIMgr.Timer, (await record.GetValueAsync()).Value);
 
         play.Do("click RestartBtn", "wait 3", "click ConfirmBtn", "wait 1");
         Play.Place("Player", 5, 90);

@@ -56,6 +56,17 @@ public class Play
         return this;
     }
 
+    /// <summary>Walks to the wall on the given side, then makes fully charged jumps away from it and back.</summary>
+    public void Climb(int side, int jumps)
+    {
+        Do($"key Horizontal {side}", "wait 40", "key Horizontal 0");
+        for (var jump = 0; jump < jumps; jump++)
+        {
+            side = -side;
+            Do($"key Horizontal {side}", "key Jump down", "wait 100", "key Jump up", "wait 1", "key Horizontal 0", "wait 60");
+        }
+    }
+
     public static GameObject Get(string name) => GameObject.Find(name);
 
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();

@@ -113,11 +113,10 @@ public class RuleTests
         Play.Place("Player", -1.8f, -3.55f);
         play.Do("wait 2");
         Play.Get<MonsterCtrl>("Robot").TurnBasedAtkCounter = 1;
-        Play.Place("Slime", 100, -3.5f);
         play.Do("wait 2");
 
         var tabs = Play.Get("MonsterList").transform.Cast<Transform>().Select(t => t.GetComponent<MonsterInfoTab>().InfoBtn.GetComponent<UnityEngine.UI.Image>().sprite.name);
-        Assert.Equal(new[] { "Zombie", "Drone", "Robot" }, tabs);
+        Assert.Equal(new[] { "Zombie", "Robot" }, tabs);
         Assert.True(Play.Get<CombatantGeneric>("Zombie").MyTurn);
         Assert.False(Play.Get<CombatantGeneric>("Robot").MyTurn);
     }
@@ -143,7 +142,7 @@ public class RuleTests
     {
         var play = new Play();
         Play.Get<Rigidbody2D>("Player").gravityScale = 0;
-        Play.Place("Player", 0, height);
+        Play.Place("Player", 5, height);
         play.Do("wait 1");
         Assert.Equal(cameraHeight, Camera.main.transform.position.y);
     }
