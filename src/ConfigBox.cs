@@ -39,6 +39,7 @@ public class ConfigBox : MonoBehaviour
         {
             // Firebase is set up only here. LoadGlobalRecord needs DBreference from
             // InitializeFirebase.
+            dependencyStatus = task.Result;
             if (dependencyStatus == Firebase.DependencyStatus.Available)
             {
                 //If they are avalible Initialize Firebase
@@ -174,6 +175,10 @@ public class ConfigBox : MonoBehaviour
 
     private IEnumerator LoadGlobalRecord()
     {
+        if (DBreference == null)
+        {
+            yield break;
+        }
         // Asks Firebase for the children sorted ascending by Record.
         var DBTask = DBreference.OrderByChild("Record").GetValueAsync();
 

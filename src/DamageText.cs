@@ -17,7 +17,7 @@ public class DamageText : MonoBehaviour
     }
     public void MoveAndFade(TextMeshProUGUI textMesh)
     {
-        float fadeDuration = 0.5f; // 페이드아웃 시간
+        float fadeDuration = 0.3f; // 페이드아웃 시간
         float moveDuration = 0.3f; // 이동 시간
 
         // 투명도 감소 설정
@@ -40,7 +40,7 @@ public class DamageText : MonoBehaviour
         while (elapsedTime < duration)
         {
             elapsedTime += Time.deltaTime;
-            // Clamp01 pins the last step at the target; e.g. elapsed 0.52 over 0.5 still gives t =
+            // Clamp01 pins the last step at the target; e.g. elapsed 0.32 over 0.3 still gives t =
             // 1.
             float t = Mathf.Clamp01(elapsedTime / duration);
             textMesh.color = Color.Lerp(startColor, targetColor, t);

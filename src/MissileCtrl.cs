@@ -27,6 +27,10 @@ public class MissileCtrl : MonoBehaviour
 
     void MissileAI()
     {
+        if (m_RefHero == null)
+        {
+            return;
+        }
         transform.localScale = new Vector3(Mathf.Sign(m_RefHero.transform.position.x - m_RefHero.transform.position.x), 1, 1);
         // 단순하게 플레이어가 있는 방향으로 이동만 처리.
         // 1. 누구라도 발사한 미사일이 플레이어 우측에 있을때

@@ -75,8 +75,7 @@ public class MonsterCtrl : MonoBehaviour
         IndicatorColor = MonsterTurnIndicator.GetComponent<SpriteRenderer>();
     }
     private void FixedUpdate() {
-        // The animator is turned on again only for slimes and zombies; robots and drones leave it
-        // as it was.
+        // The animator is off while the monster is out of view.
         IsVisible = MonsterCombatant.SeenByCamera;
         if (IsVisible)
         {
@@ -91,9 +90,11 @@ public class MonsterCtrl : MonoBehaviour
                     ZombieCtrl();
                     break;
                 case MonsterType.Robot:
+                    MonsterAnimation.enabled = true;
                     RobotCtrl();
                     break;
                 case MonsterType.Drone:
+                    MonsterAnimation.enabled = true;
                     DroneCtrl();
                     break;
             }
@@ -109,8 +110,7 @@ public class MonsterCtrl : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The button is made once per monster; the flag stays set after the button is destroyed in
-        // real-time mode, so it is not made again.
+        // The button is made once per turn-based battle; real-time mode clears the flag.
         if(GameMgr.GameMode == GameMode.TurnBase && !monsterSelectBtnInstantiated && MonsterCombatant.SeenByCamera)
         {
             MonsterSelectBtn = Instantiate(MonsterSelectBtnPrefab, transform.position, Quaternion.identity, Canvas.transform);
@@ -134,6 +134,7 @@ public class MonsterCtrl : MonoBehaviour
         if(GameMgr.GameMode == GameMode.RealTime)
         {
             Destroy(MonsterSelectBtn);
+            monsterSelectBtnInstantiated = false;
             IndicatorColor.color =  new Color(0,0,0,0);
         }
         

@@ -25,8 +25,7 @@ public class MonsterTurnIndicator : MonoBehaviour
 
 
 
-            // Every combatant is checked in turn, so the marker ends where the last one in the
-            // array puts it; a later one without the turn moves it to (0, -10, 0).
+            // The first combatant with the turn keeps the marker; with none it ends at (0, -10, 0).
             if(monster.MyTurn && MonsterCombatants!=null && !PlayerCtrl.PlayerTurn)
             {
                 // Robots get a higher marker, 2 units up instead of 1.
@@ -34,6 +33,7 @@ public class MonsterTurnIndicator : MonoBehaviour
                     transform.position = monster.transform.position + new Vector3(0,2,0);
                 else
                     transform.position = monster.transform.position + new Vector3(0,1,0);
+                break;
             }
             else{
                 transform.position = new Vector3(0,-10,0);

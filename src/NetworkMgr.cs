@@ -48,6 +48,7 @@ public class NetworkMgr : MonoBehaviour
     public static NetworkMgr Instance;
 	public void Awake(){
          FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task => {
+            dependencyStatus = task.Result;
             if(dependencyStatus == DependencyStatus.Available){
                 InitializeFirebase();
             } else {
@@ -183,7 +184,12 @@ public class NetworkMgr : MonoBehaviour
         if(_username == ""){
             InfoTxt.text = "Missing Username";
         }else{
-            if(passwordRegisterField.text != passwordRegisterVerifyField.text){
+            var NameTask = DBreference.Child(_username).GetValueAsync();
+            yield return new WaitUntil(predicate: () => NameTask.IsCompleted);
+            if(NameTask.Exception == null && NameTask.Result.Value != null){
+                InfoTxt.text = "Username Already In Use";
+            }
+            else if(passwordRegisterField.text != passwordRegisterVerifyField.text){
                 InfoTxt.text = "Password Does Not Match!";
             }
             else{
@@ -271,6 +277,9 @@ public class NetworkMgr : MonoBehaviour
     }
 
     private IEnumerator LoadGlobalRecord(){
+        if(DBreference == null){
+            yield break;
+        }
         var DBTask = DBreference.OrderByChild("Record").GetValueAsync();
 
         yield return new WaitUntil(predicate: () => DBTask.IsCompleted);

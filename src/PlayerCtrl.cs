@@ -200,21 +200,21 @@ public class PlayerCtrl : MonoBehaviour
         if (UIMgr.Instance.PlayerHorizontal > 0)
         {
             JumpDirectionRight += 10f;
-            JumpDirection = JumpDirectionRight;
             if (JumpDirectionRight >= 500)
             {
                 JumpDirectionRight = 500;
             }
+            JumpDirection = JumpDirectionRight;
             JumpDirectionLeft = 0;
         }
         else if (UIMgr.Instance.PlayerHorizontal < 0)
         {
             JumpDirectionLeft -= 10f;
-            JumpDirection = JumpDirectionLeft;
             if (JumpDirectionLeft <= -500)
             {
                 JumpDirectionLeft = -500;
             }
+            JumpDirection = JumpDirectionLeft;
             JumpDirectionRight = 0;
         }
         else

@@ -172,9 +172,20 @@ public class JobTests
         play.Do("click SelectBtn(Clone) Zombie", "wait 1", "click Skill1Btn", "wait 20");
         Assert.False(PlayerCtrl.PlayerTurn);
         Assert.Equal((306, 500), (Play.Get<CombatantGeneric>("Zombie").CurHP, Play.Get<CombatantGeneric>("Robot").CurHP));
+        Assert.Equal(Play.Get("Robot").transform.position.y + 2, Play.Get("MonsterTurnIndicator").transform.position.y);
         play.Do("wait 100");
         Assert.True(PlayerCtrl.PlayerTurn);
         Assert.Equal(1000 - 54, Play.Player.CurHP);
+
+        Play.Place("Player", -6, 20);
+        play.Do("wait 2");
+        Assert.Equal(GameMode.Action, GameMgr.GameMode);
+        Play.Place("Player", -6, -3.55f);
+        play.Do("wait 2");
+        Play.Place("Player", Play.Get("Zombie").transform.position.x, -3.55f);
+        play.Do("wait 2");
+        Assert.Equal(GameMode.TurnBase, GameMgr.GameMode);
+        Assert.NotNull(Play.Get("SelectBtn(Clone)"));
 
         Play.Remove("Zombie", "Robot");
         play.Do("wait 2");

@@ -42,7 +42,7 @@ public class Play
 
     public void Register(string password = "secret1", string verify = "secret1", string user = null) =>
         Do("click CreateNewBtn", $"set EmailField {Email}", $"set PasswordField {password}", $"set PasswordVerifyField {verify}",
-            $"set UsernameField {user ?? User}", "click RegisterBtn", "wait 3");
+            $"set UsernameField {user ?? User}", "click RegisterBtn", "wait 4");
 
     public void LogIn(string email = null, string password = "secret1") =>
         Do($"set IDField {email ?? Email}", $"set PWField {password}", "click LoginBtn", "wait 3");

@@ -84,12 +84,14 @@ public class RuleTests
     }
 
     [Fact]
-    public void RegisteringAnEmailTwiceIsRefused()
+    public void RegisteringAnEmailOrAUsernameTwiceIsRefused()
     {
         var play = new Play();
         play.Register();
-        play.Register();
+        play.Register(user: "other" + play.User);
         Assert.Equal("Email Already In Use", Play.Text("InfoTxt"));
+        play.Do("set EmailField other" + play.Email, $"set UsernameField {play.User}", "click RegisterBtn", "wait 4");
+        Assert.Equal("Username Already In Use", Play.Text("InfoTxt"));
     }
 
     [Theory]
