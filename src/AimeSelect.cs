@@ -8,16 +8,16 @@ public class AimeSelect : MonoBehaviour
 {
     public static AimeSelect SingleInstance;
     private static SpriteRenderer Aimer;
-    private static Color origianalcolor;
+    private static Color originalcolor;
     public void Awake()
     {
         if (SingleInstance == null) {
             SingleInstance = this;
         }
         else {
-            var Singletondel = SingleInstance;
+            var oldSelected = SingleInstance;
             SingleInstance = this;
-            DestroyImmediate(Singletondel.gameObject);
+            DestroyImmediate(oldSelected.gameObject);
         }
     }
     // Start is called before the first frame update
@@ -27,7 +27,7 @@ public class AimeSelect : MonoBehaviour
         // the aimer.
         transform.localScale = new Vector3(1, 1, 1);
         Aimer = GetComponent<SpriteRenderer>();
-        origianalcolor = Aimer.color;
+        originalcolor = Aimer.color;
     }
 
     // Update is called once per frame
@@ -41,7 +41,7 @@ public class AimeSelect : MonoBehaviour
             Aimer.color = new Color(0f,0f,0f,0f);
         }
         else {
-            Aimer.color = origianalcolor;
+            Aimer.color = originalcolor;
         }
 
     }

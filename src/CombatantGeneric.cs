@@ -40,7 +40,7 @@ public class CombatantGeneric : MonoBehaviour
     public float DistanceFromPlayer;
     public float DistanceToPlayer;
 
-    private MonsterCtrl MonsterAtkCount;
+    private MonsterCtrl MonsterController;
 
     public static CombatantGeneric Instance;
 
@@ -68,10 +68,10 @@ public class CombatantGeneric : MonoBehaviour
         State = CombatantState.Alive;
 
         SkillGeneric[] Atk = GetComponentsInChildren<SkillGeneric>();
-        // Only monsters have a MonsterCtrl. Every later use of MonsterAtkCount is guarded by the
+        // Only monsters have a MonsterCtrl. Every later use of MonsterController is guarded by the
         // same name check.
         if (name != "Player") { 
-            MonsterAtkCount = GetComponent<MonsterCtrl>();
+            MonsterController = GetComponent<MonsterCtrl>();
         }
 
         foreach(SkillGeneric atk in Atk)
@@ -118,11 +118,11 @@ public class CombatantGeneric : MonoBehaviour
         // A monster starts its turn only while the player's turn is off, and loses it whenever
         // MyTurn is false.
         if (MyTurn && name != "Player" && !PlayerCtrl.PlayerTurn) {
-            MonsterAtkCount.MonsterTurn = true;
+            MonsterController.MonsterTurn = true;
         }
 
         if (!MyTurn && name != "Player") {
-            MonsterAtkCount.MonsterTurn = false;
+            MonsterController.MonsterTurn = false;
         }
     }
 
@@ -144,7 +144,7 @@ public class CombatantGeneric : MonoBehaviour
                     // Every turn-based attack already made adds 25 to the key. At distance 3 with
                     // two attacks the key is 53, so monsters that have acted move back in the
                     // order.
-                    DistanceFromPlayer = DistanceToPlayer + (25 * MonsterAtkCount.TurnBasedAtkCounter);
+                    DistanceFromPlayer = DistanceToPlayer + (25 * MonsterController.TurnBasedAtkCounter);
                 }
             }
         }
@@ -175,7 +175,7 @@ public class CombatantGeneric : MonoBehaviour
         // The player is never destroyed here. A dead monster also takes its select button with it.
         if (State == CombatantState.Dead && name != "Player")
         {
-            Destroy(MonsterAtkCount.MonsterSelectBtn);
+            Destroy(MonsterController.MonsterSelectBtn);
             Destroy(gameObject);
         }
     }
@@ -283,8 +283,8 @@ public class CombatantGeneric : MonoBehaviour
         // marker on every monster.
         if (other.name == "Player") { 
             GameMgr.GameMode = GameMode.TurnBase;
-            var AlarmedUI = FindObjectsOfType<MonsterCtrl>();
-            foreach (MonsterCtrl monster in AlarmedUI) {
+            var monsters = FindObjectsOfType<MonsterCtrl>();
+            foreach (MonsterCtrl monster in monsters) {
                 Instantiate(Alarmed, monster.transform);
             }
         }

@@ -21,7 +21,7 @@ public class ConfigBox : MonoBehaviour
 
     [Header("Records")]
     public Button RefreshBtn;
-    public GFG_Response DltMethod;
+    public CloseCallback DltMethod;
     public Button RecordsBtn;
     public Text MyRecords;
     public GameObject RecordPanel;
@@ -52,7 +52,7 @@ public class ConfigBox : MonoBehaviour
         });
     }
 
-    public delegate void GFG_Response();
+    public delegate void CloseCallback();
     private GameObject Player;
 
     void Start()
@@ -95,13 +95,13 @@ public class ConfigBox : MonoBehaviour
         }
 
         // Sound defaults to on (1) when no preference is stored.
-        int Bool_SoundOnOff = PlayerPrefs.GetInt("SoundOnOff", 1);
+        int soundOnOff = PlayerPrefs.GetInt("SoundOnOff", 1);
         if (m_Sound_Toggle != null)
         {
             // Listeners are attached above before isOn and value are set, so loading the saved
             // settings also passes them to AudioMgr when they differ from the control's current
             // state.
-            if (Bool_SoundOnOff == 1)
+            if (soundOnOff == 1)
             {
                 m_Sound_Toggle.isOn = true;
             }

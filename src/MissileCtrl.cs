@@ -19,9 +19,9 @@ public class MissileCtrl : MonoBehaviour
         MissileAI();
 
         //(21.08.04) 미사일 발사방향에 따른 미사일 이미지의 회전처리 ---------
-        var quaternion = Mathf.Atan2(m_DirVec.y, m_DirVec.x) * Mathf.Rad2Deg;
+        var angle = Mathf.Atan2(m_DirVec.y, m_DirVec.x) * Mathf.Rad2Deg;
         // 스프라이트의 바라보는 방향 차이가 있어서 +180 보정.
-        transform.rotation = Quaternion.AngleAxis(quaternion + 180.0f, Vector3.forward);
+        transform.rotation = Quaternion.AngleAxis(angle + 180.0f, Vector3.forward);
         //------------------------------------------------------
     }
 

@@ -57,7 +57,7 @@ public class MonsterCtrl : MonoBehaviour
     float MonsterWaiting;
 
     public GameObject MonsterTurnIndicator;
-    SpriteRenderer IndicatorColor;
+    SpriteRenderer IndicatorRenderer;
 
     // Start is called before the first frame update
     void Start()
@@ -72,7 +72,7 @@ public class MonsterCtrl : MonoBehaviour
 
         MonsterCombatant = GetComponent<CombatantGeneric>();
 
-        IndicatorColor = MonsterTurnIndicator.GetComponent<SpriteRenderer>();
+        IndicatorRenderer = MonsterTurnIndicator.GetComponent<SpriteRenderer>();
     }
     private void FixedUpdate() {
         // The animator is off while the monster is out of view.
@@ -123,19 +123,19 @@ public class MonsterCtrl : MonoBehaviour
         if (GameMgr.GameMode == GameMode.TurnBase && MonsterTurn && !PlayerCtrl.PlayerTurn)
         {
             // Color takes 0 to 1 per channel, so 255 gives the same full red as 1.
-            IndicatorColor.color = new Color(255, 0,0,255);
+            IndicatorRenderer.color = new Color(255, 0,0,255);
         }
         // Runs after the red tint, so any of these conditions clears it in the same frame.
         if (PlayerCtrl.PlayerTurn || !MonsterTurn || GameMgr.MonsterAttacked)
         {
-            IndicatorColor.color =  new Color(0,0,0,0);
+            IndicatorRenderer.color =  new Color(0,0,0,0);
         }
 
         if(GameMgr.GameMode == GameMode.RealTime)
         {
             Destroy(MonsterSelectBtn);
             monsterSelectBtnInstantiated = false;
-            IndicatorColor.color =  new Color(0,0,0,0);
+            IndicatorRenderer.color =  new Color(0,0,0,0);
         }
         
 

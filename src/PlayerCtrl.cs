@@ -284,7 +284,7 @@ public class PlayerCtrl : MonoBehaviour
                 PlayerTurn = true;
                 DestroyInvisible.HitPlayer = true;
                 MonsterCtrl[] Monsters = FindObjectsOfType<MonsterCtrl>();
-                foreach(var child in Monsters){
+                foreach(var monster in Monsters){
                     GameMgr.MonsterAttacked = false;
                 }
             }

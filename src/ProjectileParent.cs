@@ -3,7 +3,7 @@ using UnityEngine;
 public class ProjectileParent : MonoBehaviour
 {
     public static ProjectileParent Instance;
-    static SkillGeneric[] MonsterSkills;
+    static SkillGeneric[] Skills;
     
     private void Awake() {
         if(Instance == null){
@@ -14,10 +14,10 @@ public class ProjectileParent : MonoBehaviour
     }
     void Update()
     {
-        MonsterSkills = FindObjectsOfType<SkillGeneric>();
+        Skills = FindObjectsOfType<SkillGeneric>();
     }
     public void DestroyProjectiles(){
-        foreach(var child in MonsterSkills){
+        foreach(var child in Skills){
             if(child != null && child.gameObject.transform.parent == this.gameObject.transform){
                 Destroy(child.gameObject);
             }
