@@ -31,7 +31,7 @@ public class CameraCtrl : MonoBehaviour
         // Letterboxes to 16:9. At 1920x1200 the ratio is 1.6/1.778 = 0.9, giving bars at top and
         // bottom (height 0.9, y 0.05). At 2560x1080 it is 1.333, giving bars at the sides (width
         // 0.75, x 0.125).
-        float scaleheight = ((float)Screen.width / (float)Screen.height) / (16f/9f);
+        float scaleheight = ((float)Screen.width / Screen.height) / (16f/9f);
         float scalewidth = 1f / scaleheight;
         if (scaleheight < 1)
         {
@@ -45,12 +45,10 @@ public class CameraCtrl : MonoBehaviour
         }
 
         a_Cam.rect = rect;
-        Vector3 vFirst = new Vector3(0, 0, 0);
         // Screen corners are read only after the rect is set, because the viewport-to-world
         // mapping depends on it.
-        m_ScreenWMin = a_Cam.ViewportToWorldPoint(vFirst);
-        Vector3 vSecond = new Vector3(1, 1, 1);
-        m_ScreenWMax = a_Cam.ViewportToWorldPoint(vSecond);
+        m_ScreenWMin = a_Cam.ViewportToWorldPoint(Vector3.zero);
+        m_ScreenWMax = a_Cam.ViewportToWorldPoint(Vector3.one);
     }
 
     public void Update()

@@ -149,7 +149,7 @@ public class MonsterInfoTab : MonoBehaviour
     {
         // Cast to float so 30 of 120 HP gives a fill of 0.25 rather than integer 0; a max HP of 0
         // gives a non-finite fill.
-        HPBar.fillAmount = (float)MonsterCurHP / (float)MonsterMaxHP;
+        HPBar.fillAmount = (float)MonsterCurHP / MonsterMaxHP;
 
         // The tab removes itself once the monster's HP reaches zero or below.
         if(MonsterCurHP <= 0){

@@ -28,9 +28,7 @@ public class MonsterScrollView : MonoBehaviour
         // Closest first, so tabs and turn order follow distance each frame.
         System.Array.Sort(monsters, (monster1, monster2) => 
         {
-            var distance1 = monster1.DistanceFromPlayer;
-            var distance2 = monster2.DistanceFromPlayer;
-            return distance1.CompareTo(distance2);
+            return monster1.DistanceFromPlayer.CompareTo(monster2.DistanceFromPlayer);
         });
         for (int i = 0; i <monsters.Length; i++)
         {

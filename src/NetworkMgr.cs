@@ -236,9 +236,7 @@ public class NetworkMgr : MonoBehaviour
                             FirebaseException firebaseEx = ProfileTask.Exception.GetBaseException() as FirebaseException;
                             AuthError errorCode = (AuthError)firebaseEx.ErrorCode;
 
-                            string message = "Username Set Failed!";
-
-                            InfoTxt.text = message;
+                            InfoTxt.text = "Username Set Failed!";
                         }else{
                             var DBTask = DBreference.Child(_username).Child("username").SetValueAsync(_username);
                             
@@ -264,7 +262,7 @@ public class NetworkMgr : MonoBehaviour
             DataSnapshot snapshot = DBTask.Result;
 
             LocalUsername = snapshot.Child("username").Value.ToString();
-            LocalRecord = snapshot.Child("Record").Value == null ? null : (int?)int.Parse(snapshot.Child("Record").Value.ToString());
+            LocalRecord = snapshot.Child("Record").Value == null ? null : int.Parse(snapshot.Child("Record").Value.ToString());
             UIMgr.Record = LocalRecord;
 
             localUsername.text = LocalUsername;
@@ -294,7 +292,7 @@ public class NetworkMgr : MonoBehaviour
             }
             foreach (var childSnapshot in snapshot.Children){
                 string Username = childSnapshot.Child("username").Value.ToString();
-                int? Record = childSnapshot.Child("Record").Value == null ? null : (int?)int.Parse(childSnapshot.Child("Record").Value.ToString());
+                int? Record = childSnapshot.Child("Record").Value == null ? null : int.Parse(childSnapshot.Child("Record").Value.ToString());
                 Instantiate(ScoreElement, GlobalRecordsContent).GetComponent<ScoreElement>().NewScoreElement(Username,Record);
             }
         }

@@ -120,7 +120,7 @@ public class PlayerCtrl : MonoBehaviour
     
     public void CBRNSkill() {
         if(GameMgr.GameMode == GameMode.RealTime) {
-            GameObject cbrn = Instantiate(CBRNPrebab, BulletPosition.position, Quaternion.Euler(0, 0, 90f-30f*transform.localScale.x));
+            Instantiate(CBRNPrebab, BulletPosition.position, Quaternion.Euler(0, 0, 90f-30f*transform.localScale.x));
         }
         else if(GameMgr.GameMode == GameMode.TurnBase) {
             if(PlayerTurn) {
@@ -141,8 +141,8 @@ public class PlayerCtrl : MonoBehaviour
         }
     }
     private void PlayerStatUpdate(){
-        PlayerHPBar.fillAmount = (float)PlayerStats.CurHP/(float)PlayerStats.MaxHP;
-        PlayerEBar.fillAmount = (float)PlayerStats.CurE/(float)PlayerStats.MaxE;
+        PlayerHPBar.fillAmount = (float)PlayerStats.CurHP/PlayerStats.MaxHP;
+        PlayerEBar.fillAmount = (float)PlayerStats.CurE/PlayerStats.MaxE;
         DmgTxt.text = "Dmg : ";
         HPTxt.text = "Hp ( " + PlayerStats.CurHP.ToString() + " / " + PlayerStats.MaxHP.ToString() +" )";
         ArmorTxt.text = PlayerStats.Armor.ToString();

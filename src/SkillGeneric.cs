@@ -96,7 +96,7 @@ public class SkillGeneric : MonoBehaviour
             // Clamped so a hit never restores HP.
             if (FinalDmg <= 0)
                 FinalDmg = 0;
-            CurHP -= (int)FinalDmg;
+            CurHP -= FinalDmg;
         }
 
         // Crowd control is applied independently of damage, even when Dmg is null.
