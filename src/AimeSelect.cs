@@ -25,7 +25,7 @@ public class AimeSelect : MonoBehaviour
     {
         // Scale is forced to 1 here and every frame, so a scaled parent or animation can't resize
         // the aimer.
-        transform.localScale = new Vector3(1, 1, 1);
+        transform.localScale = Vector3.one;
         Aimer = GetComponent<SpriteRenderer>();
         originalcolor = Aimer.color;
     }
@@ -33,12 +33,12 @@ public class AimeSelect : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.localScale = new Vector3(1, 1, 1);
+        transform.localScale = Vector3.one;
         if (PlayerCtrl.PlayerTurn == false || GameMgr.GameMode == GameMode.MoveBase)
         {
             // The aimer is hidden by alpha 0 instead of being disabled, so Update keeps running
             // and can show it again when the player's turn returns.
-            Aimer.color = new Color(0f,0f,0f,0f);
+            Aimer.color = Color.clear;
         }
         else {
             Aimer.color = originalcolor;

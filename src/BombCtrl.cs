@@ -22,7 +22,7 @@ public class BombCtrl : MonoBehaviour
         G_Singleton<AudioMgr>.Instance.PlayEffSound("Boom_C_02_8-Bit_11025Hz", 0.3f);
         // Destroy is deferred to the end of the frame, so the bomb is stopped and hidden at once.
         Destroy(GetComponent<Rigidbody2D>());
-        gameObject.GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, 0);
+        gameObject.GetComponent<SpriteRenderer>().color = Color.clear;
         var gaseffect = Instantiate(GasPrefab, transform.position, Quaternion.identity, ProjectileParent.transform).GetComponent<SkillGeneric>();
         // Penetration runs first so that Crit is set before the amplifier reads it.
         gaseffect.SendMessage("ApplyPenetration", PlayerCtrl.Instance.PlayerCombatant.ArmorPen, PlayerCtrl.Instance.PlayerCombatant.EMPen, PlayerCtrl.Instance.PlayerCombatant.BCPen, PlayerCtrl.Instance.PlayerCombatant.Crit, SendMessageOptions.RequireReceiver);

@@ -122,20 +122,19 @@ public class MonsterCtrl : MonoBehaviour
 
         if (GameMgr.GameMode == GameMode.TurnBase && MonsterTurn && !PlayerCtrl.PlayerTurn)
         {
-            // Color takes 0 to 1 per channel, so 255 gives the same full red as 1.
-            IndicatorRenderer.color = new Color(255, 0,0,255);
+            IndicatorRenderer.color = Color.red;
         }
         // Runs after the red tint, so any of these conditions clears it in the same frame.
         if (PlayerCtrl.PlayerTurn || !MonsterTurn || GameMgr.MonsterAttacked)
         {
-            IndicatorRenderer.color =  new Color(0,0,0,0);
+            IndicatorRenderer.color = Color.clear;
         }
 
         if(GameMgr.GameMode == GameMode.RealTime)
         {
             Destroy(MonsterSelectBtn);
             monsterSelectBtnInstantiated = false;
-            IndicatorRenderer.color =  new Color(0,0,0,0);
+            IndicatorRenderer.color = Color.clear;
         }
         
 
@@ -164,8 +163,6 @@ public class MonsterCtrl : MonoBehaviour
                 GameObject proj = Instantiate (projectilePrefab,transform.position, Quaternion.identity, ProjectileParent );
                 //Setting Projectile Stats
                 SkillGeneric projectileScript = proj.GetComponent<SkillGeneric>();
-                // Both messages pass four arguments, but SendMessage only takes a method name, one
-                // value and an options flag.
                 projectileScript.SendMessage("ApplyPenetration", MonsterCombatant.ArmorPen, MonsterCombatant.EMPen,MonsterCombatant.BCPen,MonsterCombatant.Crit);
                 projectileScript.SendMessage("ApplyAmplifier", MonsterCombatant.PhyBonus, MonsterCombatant.EMBonus,MonsterCombatant.BCBonus,MonsterCombatant.OtherBonus);
 

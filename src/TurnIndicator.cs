@@ -24,7 +24,7 @@ public class TurnIndicator : MonoBehaviour
         if (GameMgr.GameMode == GameMode.Action)
         {
             // Hidden through zero alpha, so the object stays active and keeps updating.
-            TurnImage.color = new Color(0, 0, 0,0);
+            TurnImage.color = Color.clear;
         }
         else if (GameMgr.GameMode == GameMode.TurnBase)
         {
