@@ -24,11 +24,10 @@ public class SkillGeneric : MonoBehaviour
 
 
     /// <summary>
-    /// Hides Component.SendMessage and dispatches by name without reflection, so the four values
-    /// arrive as ints. Names other than the two below are ignored, and requireReceiver is never
-    /// read.
+    /// Dispatches by name without reflection, so the four values arrive as ints. Names other than
+    /// the two below are ignored, and requireReceiver is never read.
     /// </summary>
-    public new void SendMessage(string methodName, int Phy, int EM, int BC, int other, SendMessageOptions requireReceiver = SendMessageOptions.RequireReceiver)
+    public void SendMessage(string methodName, int Phy, int EM, int BC, int other, SendMessageOptions requireReceiver = SendMessageOptions.RequireReceiver)
     {
         if (methodName == "ApplyPenetration")
         {
