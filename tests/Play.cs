@@ -27,6 +27,7 @@ public class Play
         PlayerCtrl.JumpIntensity = 500;
         AudioMgr.CombatantCry = false;
         Engine.Quit = false;
+        Time.time = 0;
         Input.SetAxis("Horizontal", 0);
         Input.SetButton("Jump", false);
         Host = new Host();
