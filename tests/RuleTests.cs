@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules, branches and error paths that the jobs rest on.</summary>
+/// <summary>The rules, branches and error paths that the features rest on.</summary>
 public class RuleTests
 {
     [Theory]

@@ -7,8 +7,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test for each job, run from the start as the host runs it.</summary>
-public class JobTests
+/// <summary>One test for each feature, run from the start as the host runs it.</summary>
+public class FeatureTests
 {
     [Fact]
     public async Task RegisterMakesTheAccountAndReturnsToLogIn()
